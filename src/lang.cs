@@ -37,6 +37,9 @@ namespace lang
         {
             if (b_isSqlConnOK)
             {
+                // A new read replaces what an earlier Open cached, so that a switch of language
+                // reaches sentences already seen.
+                m_dic.Clear();
                 string sql;
                 // The language code is the column name, so it must match a column of the language
                 // table.
@@ -251,7 +254,7 @@ namespace lang
         {
             if (this.b_isSqlConnOK)
             {
-                // The cached translations stay in memory.
+                // The cached translations stay in memory until the next Open reads the records anew.
                 this.m_dbConn.Close();
                 this.m_dbConn = null;
                 this.m_dbComm = null;

@@ -52,6 +52,18 @@ namespace tests
         }
 
         [Fact]
+        public void OpenOfAnotherLanguageAfterCloseTranslatesInIt()
+        {
+            Lay();
+            Sql("insert into [language]([IDS], [chs], [en]) values(?, ?, ?)", "Open", "打开", "Open (en)");
+            lang.lang lag = Opened();
+            Assert.Equal("打开", lag.Translate("", "Open", ""));
+            lag.Close();
+            lag.Open("en", true);
+            Assert.Equal("Open (en)", lag.Translate("", "Open", ""));
+        }
+
+        [Fact]
         public void TranslateAddsANewSentenceAsItsOwnText()
         {
             Lay();
