@@ -82,12 +82,20 @@ namespace lang
                     sql = "select [langtype] from [header]";
                     m_dbComm.CommandText = sql;
                     OleDbDataReader dataReader = m_dbComm.ExecuteReader();
-                    while (dataReader.Read())
+                    // The reader is closed even when a row fails, so that it does not block the
+                    // shared command.
+                    try
                     {
-                        string type = dataReader.GetString(0);
-                        types.Add(type);
+                        while (dataReader.Read())
+                        {
+                            string type = dataReader.GetString(0);
+                            types.Add(type);
+                        }
                     }
-                    dataReader.Close();
+                    finally
+                    {
+                        dataReader.Close();
+                    }
                     dataReader = null;
                 }
             }
@@ -108,11 +116,17 @@ namespace lang
                     sql = "select [langtype] from [header] where [selected] = 1";
                     m_dbComm.CommandText = sql;
                     OleDbDataReader dataReader = m_dbComm.ExecuteReader();
-                    if (dataReader.Read())
+                    try
                     {
-                        type = dataReader.GetString(0);
+                        if (dataReader.Read())
+                        {
+                            type = dataReader.GetString(0);
+                        }
                     }
-                    dataReader.Close();
+                    finally
+                    {
+                        dataReader.Close();
+                    }
                     dataReader = null;
                 }
             }
