@@ -5,17 +5,17 @@ namespace lang
         /// <summary>
         /// Opened on first use with errors suppressed; failures leave text untranslated.
         /// </summary>
-        static private lang _lag = null;
+        static private lang m_lang = null;
         static public lang Lang
         {
             get
             {
-                if (_lag == null)
+                if (m_lang == null)
                 {
-                    _lag = new lang();
-                    _lag.Open(false);
+                    m_lang = new lang();
+                    m_lang.Open(false);
                 }
-                return _lag;
+                return m_lang;
             }
         }
         public Tool()
