@@ -61,7 +61,7 @@ namespace lang
                             // On a duplicate IDS the first row's value is kept.
                             m_dic.Add(ids, value);
                         }
-                        catch (System.Exception ex2)
+                        catch (System.Exception)
                         {
                         }
                     }
@@ -99,7 +99,7 @@ namespace lang
                     dataReader = null;
                 }
             }
-            catch (System.Exception ex2)
+            catch (System.Exception)
             {
             }
             return types.ToArray();
@@ -130,7 +130,7 @@ namespace lang
                     dataReader = null;
                 }
             }
-            catch (System.Exception ex2)
+            catch (System.Exception)
             {
             }
             return type;
@@ -162,7 +162,7 @@ namespace lang
                     }
                 }
             }
-            catch (System.Exception ex2)
+            catch (System.Exception)
             {
             }
         }
@@ -257,8 +257,7 @@ namespace lang
             {
                 if (this.b_isThrowErr)
                 {
-                    System.Exception ex2 = new System.Exception(err.Message + "(" + sentence + ")");
-                    throw ex2;
+                    throw new System.Exception(err.Message + "(" + sentence + ")");
                 }
             }
             return value;
